@@ -45,6 +45,13 @@ public class Play : IDisposable
         return true;
     }
 
+    /// <summary>English on the first run's language menu, Start, then a stage button, run until the battle is on.</summary>
+    public void LoadStage(int aStageNo)
+    {
+        Do("click " + Menu + "BtnSel1", "click " + Menu + "BtnSel1", "click " + Stage + "PanBtn/BtnSel" + aStageNo);
+        for (int i = 0; i < 200 && Main.Ins.State != GValue.MSTate_Battle; i++) Do("wait 0.2");
+    }
+
     public static string Text(string aPath)
     {
         return Engine.FindExisting(aPath).GetComponent<Text>().text;
