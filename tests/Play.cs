@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Linq;
 using System.Reflection;
 using UnityEngine;
 using UnityEngine.UI;
@@ -50,6 +51,23 @@ public class Play : IDisposable
     {
         Do("click " + Menu + "BtnSel1", "click " + Menu + "BtnSel1", "click " + Stage + "PanBtn/BtnSel" + aStageNo);
         for (int i = 0; i < 200 && Main.Ins.State != GValue.MSTate_Battle; i++) Do("wait 0.2");
+    }
+
+    /// <summary>A tap where the game looks for a unit (its position, 50 up) or a building (100 up).</summary>
+    /// <summary>For a building, a point beside its centre is taken where no unit would be picked first.</summary>
+    public void TapOn(UnitData aData)
+    {
+        Vector3 tPos = aData.Obj.transform.position + new Vector3(0, aData is BuildData ? 100 : 50, 0);
+        for (int i = 0; aData is BuildData && i < 9; i++)
+        {
+            Vector3 tTry = tPos + new Vector3((i % 3 - 1) * 45, (i / 3 - 1) * 45, 0);
+            if (AnmMgr.Ins.Anm.All(a => (a.Obj.transform.position - tTry + new Vector3(0, 50, 0)).magnitude > 60))
+            {
+                tPos = tTry;
+                break;
+            }
+        }
+        Do(FormattableString.Invariant($"tap {tPos.x} {tPos.y}"));
     }
 
     public static string Text(string aPath)
