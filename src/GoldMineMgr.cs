@@ -51,8 +51,8 @@ public class GoldMineMgr {
                 int tBaseLv = tData.Lv;
                 if (tData.IsUping) tBaseLv--;
                 // While upgrading, the previous level is used. Lv1 pays x1, Lv2 x1.5 and Lv3 x2,
-                // then x10. Example: 3 at Lv2 gives (int)4.5 = 4, so 40.
-                GoldMgr.Ins.AddGold(tData.TeamNo, (int)(tAllGold * (1f + (tBaseLv - 1) * 0.5f)) * 10);
+                // times 10. Example: 1 at Lv2 gives 15.
+                GoldMgr.Ins.AddGold(tData.TeamNo, (int)(tAllGold * (1f + (tBaseLv - 1) * 0.5f) * 10));
             }
             int tTeamNo = 0;
             // Only units within 250 of the mine count. Units from two different teams cancel out

@@ -46,10 +46,16 @@ public class Play : IDisposable
         return true;
     }
 
-    /// <summary>English on the first run's language menu, Start, then a stage button, run until the battle is on.</summary>
+    /// <summary>
+    /// English on the first run's language menu, Start, then a stage button, run until the battle is
+    /// on. The test stages (11 on, tests/Resources/dat) have no button: Main is handed them as a
+    /// button would.
+    /// </summary>
     public void LoadStage(int aStageNo)
     {
-        Do("click " + Menu + "BtnSel1", "click " + Menu + "BtnSel1", "click " + Stage + "PanBtn/BtnSel" + aStageNo);
+        Do("click " + Menu + "BtnSel1", "click " + Menu + "BtnSel1");
+        if (aStageNo <= 10) Do("click " + Stage + "PanBtn/BtnSel" + aStageNo);
+        else Main.Ins.SetStage(aStageNo);
         for (int i = 0; i < 200 && Main.Ins.State != GValue.MSTate_Battle; i++) Do("wait 0.2");
     }
 
@@ -60,8 +66,8 @@ public class Play : IDisposable
         Vector3 tPos = aData.Obj.transform.position + new Vector3(0, aData is BuildData ? 100 : 50, 0);
         for (int i = 0; aData is BuildData && i < 9; i++)
         {
-            Vector3 tTry = tPos + new Vector3((i % 3 - 1) * 45, (i / 3 - 1) * 45, 0);
-            if (AnmMgr.Ins.Anm.All(a => (a.Obj.transform.position - tTry + new Vector3(0, 50, 0)).magnitude > 60))
+            Vector3 tTry = tPos + new Vector3(new[] { 0, -80, 80 }[i % 3], new[] { 0, 40, -40 }[i / 3], 0);
+            if (tTry.y > 190 && AnmMgr.Ins.Anm.All(a => (a.Obj.transform.position - tTry + new Vector3(0, 50, 0)).magnitude > 60))
             {
                 tPos = tTry;
                 break;
