@@ -5,13 +5,13 @@ namespace GoogleMobileAds.Api
     {
         public static readonly AdSize Banner = new AdSize(320, 50);
 
+        private int FWidth;
+        private int FHeight;
+
         public AdSize(int width, int height)
         {
-            Width = width;
-            Height = height;
+            FWidth = width;
+            FHeight = height;
         }
-
-        public int Width { get; private set; }
-        public int Height { get; private set; }
     }
 }

@@ -15,7 +15,6 @@ namespace UnityEngine
     public enum FilterMode
     {
         Point = 0,
-        Bilinear = 1,
     }
 
     public class Texture : Object

@@ -18,7 +18,6 @@ namespace UnityEngine
         public static Object Instantiate(Object original)
         {
             if (original is GameObject tObj) return Cloner.Clone(tObj);
-            if (original is Component tComp) return Cloner.Clone(tComp.gameObject).GetComponent(tComp.GetType());
             throw new NotSupportedException("Instantiate of " + original);
         }
 
