@@ -127,13 +127,17 @@ namespace UnityEngine
             return aPath == "." ? aRoot : aRoot.FTrans.Find(aPath).gameObject;
         }
 
+        private static Dictionary<string, Type> FTypes = new Dictionary<string, Type>();
+
+        /// <summary>Every loaded assembly is searched once a type name; the answer is kept.</summary>
         private static Type FindType(string aName)
         {
+            if (FTypes.TryGetValue(aName, out Type tFound)) return tFound;
             foreach (Assembly tAsm in AppDomain.CurrentDomain.GetAssemblies())
             {
                 foreach (Type tType in tAsm.GetExportedTypes())
                 {
-                    if (tType.Name == aName && typeof(Component).IsAssignableFrom(tType)) return tType;
+                    if (tType.Name == aName && typeof(Component).IsAssignableFrom(tType)) return FTypes[aName] = tType;
                 }
             }
             throw new ArgumentException("No component type " + aName);
