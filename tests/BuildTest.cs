@@ -8,11 +8,6 @@ public class BuildTest
 {
     private const string Gold = "Canvas/UI/WarUI/PanMain/LblGold";
 
-    private static BuildData Building(int aTeamNo, int aKind)
-    {
-        return BuildMgr.Ins.Build.First(b => b.TeamNo == aTeamNo && b.BuildKind == aKind);
-    }
-
     [Fact]
     public void VehicleConstructsAnRDCentre()
     {
@@ -33,7 +28,7 @@ public class BuildTest
         Assert.Equal("Select a building site (R & D Center)", Play.Text(Place + "/LblInfo"));
         // The site starts on the vehicle's own cell: OK is greyed, and pressing it does nothing.
         Image tOK = Engine.FindExisting(Place + "/BtnOK").GetComponent<Image>();
-        BuildData tSite = Building(1, GValue.BuildKind_RDCenter);
+        BuildData tSite = Play.Building(1, GValue.BuildKind_RDCenter);
         Assert.Equal(0.5f, tOK.color.r);
         tPlay.Do("click " + Place + "/BtnOK");
         Assert.True(Play.Shown(Place));
@@ -70,7 +65,7 @@ public class BuildTest
         const string RD = "Canvas/UI/RDCenterUI/";
         using Play tPlay = new Play();
         tPlay.LoadStage(11);
-        tPlay.TapOn(Building(1, GValue.BuildKind_RDCenter));
+        tPlay.TapOn(Play.Building(1, GValue.BuildKind_RDCenter));
         Assert.Equal("500", Play.Text(RD + "PanBuild/BtnBuild1/Text"));
 
         // While one research runs another is refused; Cancel refunds it.
@@ -86,13 +81,13 @@ public class BuildTest
         Assert.Equal("5000", Play.Text(RD + "PanBuild/BtnBuild1/Text"));
 
         // The new kind can be produced; level 2 gives the existing ones their new stats.
-        tPlay.TapOn(Building(1, GValue.BuildKind_BaseBuild));
+        tPlay.TapOn(Play.Building(1, GValue.BuildKind_BaseBuild));
         Assert.True(Play.Shown("Canvas/UI/BaseBuildUI/PanBuild/BtnAnm3"));
         tPlay.Do("click Canvas/UI/BaseBuildUI/PanBuild/BtnAnm3", "wait 2.1");
         AnmData tCar = AnmMgr.Ins.Anm.First(a => a.AnmKind == GValue.AnmKind_GunCar);
         Assert.Equal(200, tCar.MaxHP);
         GoldMgr.Ins.AddGold(1, 20000);
-        tPlay.TapOn(Building(1, GValue.BuildKind_RDCenter));
+        tPlay.TapOn(Play.Building(1, GValue.BuildKind_RDCenter));
         tPlay.Do("click " + RD + "PanBuild/BtnBuild1", "wait 10.1");
         Assert.Equal(400, tCar.MaxHP);
         Assert.Equal(400, tCar.HP);
@@ -102,7 +97,7 @@ public class BuildTest
         int tGold = GoldMgr.Ins.GetGold(1);
         tPlay.Do("click " + RD + "PanBuild/BtnBuild1");
         Assert.Equal(tGold, GoldMgr.Ins.GetGold(1));
-        Assert.False(Building(1, GValue.BuildKind_RDCenter).IsRDing);
+        Assert.False(Play.Building(1, GValue.BuildKind_RDCenter).IsRDing);
     }
 
     [Fact]
@@ -111,7 +106,7 @@ public class BuildTest
         const string Mine = "Canvas/UI/GoldMineUI/";
         using Play tPlay = new Play();
         tPlay.LoadStage(11);
-        BuildData tMine = Building(0, GValue.BuildKind_GoldMine);
+        BuildData tMine = Play.Building(0, GValue.BuildKind_GoldMine);
         // The three infantry, box-selected and sent to just above the mine.
         tPlay.Do("click Canvas/UI/WarUI/PanMap/BtnMode", "drag 100 300 220 200", "click Canvas/UI/WarUI/PanMap/BtnMode");
         tPlay.Do("click Canvas/UI/WarUI/PanForce/BtnMove", "tap 680 200", "click Canvas/UI/WarUI/PanForce/BtnCencel", "wait 5");

@@ -46,7 +46,7 @@ public class ControlTest
         tPlay.TapOn(Unit(1, 8, 5));
         Assert.Equal("Infantry Lv.2", Play.Text(Force + "/LblInfo"));
 
-        tPlay.TapOn(BuildMgr.Ins.Build.First(b => b.TeamNo == 1 && b.BuildKind == GValue.BuildKind_BaseBuild));
+        tPlay.TapOn(Play.Building(1, GValue.BuildKind_BaseBuild));
         Assert.False(Play.Shown(Force));
         Assert.True(Play.Shown("Canvas/UI/BaseBuildUI"));
 
@@ -56,7 +56,7 @@ public class ControlTest
         Assert.True(Play.Shown("Canvas/UI/BuildIDUI"));
         Assert.False(Play.Shown("Canvas/UI/BaseBuildUI"));
         Assert.Equal("Infantry", Play.Text("Canvas/UI/BuildIDUI/LblInfo"));
-        tPlay.TapOn(BuildMgr.Ins.Build.First(b => b.TeamNo == 2 && b.BuildKind == GValue.BuildKind_BaseBuild));
+        tPlay.TapOn(Play.Building(2, GValue.BuildKind_BaseBuild));
         Assert.Equal("Base", Play.Text("Canvas/UI/BuildIDUI/LblInfo"));
     }
 
@@ -128,7 +128,7 @@ public class ControlTest
         const string Base = "Canvas/UI/BaseBuildUI/";
         using Play tPlay = new Play();
         tPlay.LoadStage(1);
-        tPlay.TapOn(BuildMgr.Ins.Build.First(b => b.TeamNo == 1 && b.BuildKind == GValue.BuildKind_BaseBuild));
+        tPlay.TapOn(Play.Building(1, GValue.BuildKind_BaseBuild));
         Assert.True(Play.Shown(Base + "PanBuild/BtnAnm2"));
         Assert.False(Play.Shown(Base + "PanBuild/BtnAnm3"));
 

@@ -76,6 +76,12 @@ public class Play : IDisposable
         Do(FormattableString.Invariant($"tap {tPos.x} {tPos.y}"));
     }
 
+    /// <summary>The first building of that team and kind.</summary>
+    public static BuildData Building(int aTeamNo, int aKind)
+    {
+        return BuildMgr.Ins.Build.First(b => b.TeamNo == aTeamNo && b.BuildKind == aKind);
+    }
+
     public static string Text(string aPath)
     {
         return Engine.FindExisting(aPath).GetComponent<Text>().text;

@@ -25,7 +25,7 @@ public class StageTest
 
         // The labels are drawn on the first battle frame.
         tPlay.Do("wait 0.02");
-        BuildData tBase = BuildMgr.Ins.Build.First(b => b.TeamNo == 1 && b.BuildKind == GValue.BuildKind_BaseBuild);
+        BuildData tBase = Play.Building(1, GValue.BuildKind_BaseBuild);
         Assert.Equal(new Vector3(480, 320, 0), tBase.Obj.transform.position);
         Assert.Equal("2000", Play.Text("Canvas/UI/WarUI/PanMain/LblGold"));
         Assert.Equal("4/30", Play.Text("Canvas/UI/WarUI/PanMain/LblAnmNum"));
