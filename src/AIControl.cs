@@ -277,16 +277,16 @@ public class AIControl {
 							MoveObj(vAData,vAData.Obj,250);		//適当な移動だけして
 						}
 					}
-					if (vGold>=1000 && FMyRDBuildNum==0) {	//研究所がない時
+					else if (vGold>=1000 && FMyRDBuildNum==0) {	//研究所がない時
 						Vector3 vPos=GetObjRandPos(vAData.Obj,1000);
-						if (Battle.Ins.IsCanAddGridBuild(vPos,GValue.BuildKind_RDCenter) && ChkDelGold(GValue.BuildCost[GValue.BuildKind_RDCenter])) {
+						if (Battle.Ins.IsCanAddGridBuild(vPos,GValue.BuildKind_RDCenter)) {
 							Vector2 v0=Battle.Ins.GetPosGridXY(vAData.Obj.transform.localPosition);
 							Vector2 v1=Battle.Ins.GetPosGridXY(vPos);
 							RResStarData vRData=new RResStarData();
 							AStarPath.Ins.GetAToBPath((int)v0.x,(int)v0.y,(int)v1.x,(int)v1.y,vRData);
-							// The lab is placed only when the path cost from the builder is under
-							// 20.
-							if (vRData.PathVal<20) {	//出口に近づまないと
+							// The lab is placed, and paid for, only when the path cost from the
+							// builder is under 20.
+							if (vRData.PathVal<20 && ChkDelGold(GValue.BuildCost[GValue.BuildKind_RDCenter])) {	//出口に近づまないと
 								BuildData vBuild=BuildMgr.Ins.AddBuilding(FMyTeamNo,GValue.BuildKind_RDCenter,vPos.x,vPos.y);
 								BuildMgr.Ins.BuildingOK(vBuild);
 								MoveObj(vAData,vBuild.Obj,250);		//移動

@@ -99,6 +99,7 @@ public class AStarPath
     {
         FPathNum = 0;
         FPathNum2 = 0;
+        FPathVal = -1;
         DResPath.Clear();
         DAddPath.Clear();
         DDelPath.Clear();

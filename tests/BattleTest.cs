@@ -60,12 +60,26 @@ public class BattleTest
     }
 
     [Fact]
+    public void ComputerPaysForALabOnlyWhereItPlacesOne()
+    {
+        // Its vehicle stands in a walled lane that opens 26 cells away, so every site in reach is too
+        // far; ten units of its own keep its base from producing.
+        using Play tPlay = new Play();
+        tPlay.LoadStage(15);
+        tPlay.Do("wait 40");
+        Assert.DoesNotContain(BuildMgr.Ins.Build, b => b.TeamNo == 2 && b.BuildKind == GValue.BuildKind_RDCenter);
+        Assert.InRange(GoldMgr.Ins.GetGold(2), 5000, 5410);
+    }
+
+    [Fact]
     public void WinUnlocksTheNextStageAndLossDoesNot()
     {
         string tDir;
         using (Play tPlay = new Play())
         {
             tPlay.LoadStage(13);
+            // The load time is not paid out to the computer at the start.
+            Assert.InRange(GoldMgr.Ins.GetGold(2), 5000, 5010);
             for (int i = 0; i < 300 && !Play.Shown(End); i++) tPlay.Do("wait 0.1");
             Assert.Equal("Win", Play.Text(End + "/LblInfo"));
             Assert.Equal(2, RoleData.Ins.StageNo);

@@ -123,6 +123,17 @@ public class ControlTest
     }
 
     [Fact]
+    public void PathCostIsMinusOneWhenNoPathIsBuilt()
+    {
+        AStarPath.Ins.Init(new AStarBlock[5, 5]);
+        RResStarData tRes = new RResStarData();
+        AStarPath.Ins.GetAToBPath(0, 0, 3, 0, tRes);
+        Assert.Equal(3f, tRes.PathVal);
+        AStarPath.Ins.GetAToBPath(1, 1, 1, 1, tRes);
+        Assert.Equal(-1f, tRes.PathVal);
+    }
+
+    [Fact]
     public void BaseProducesUnitsForGold()
     {
         const string Base = "Canvas/UI/BaseBuildUI/";
