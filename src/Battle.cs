@@ -215,7 +215,6 @@ public class Battle
 
         BuildMgr.Ins.Start();
         AnmMgr.Ins.Start();
-        GoldMineMgr.Ins.Start();
 
         ClearGrid();
         FStageNo = aStageNo;
@@ -227,6 +226,8 @@ public class Battle
         yield return SceneMgr.Ins.LoadLand();
 
 
+        // Started after the load, so the first payout counts from here.
+        GoldMineMgr.Ins.Start();
         RDCenterMgr.Ins.Start();
 
         List<RStageObjData> tObjData = DataManager.Ins.GetStageObjData();

@@ -15,6 +15,7 @@ public class GoldMineMgr {
     private List<BuildData> FGoldMineList = new List<BuildData>();
     public void Start() {
         FGoldMineList.Clear();
+        FUpdateTime = Time.time;
     }
 
     public bool AddGoldMine(int aTeamNo, float aX, float aY) {
@@ -86,7 +87,7 @@ public class GoldMineMgr {
                     }
                 } else {
                     // A single other team drains HP at the same rate; a level 1 mine that hits 0
-                    // turns neutral.
+                    // turns neutral, a higher one drops a level and refills.
                     tData.HP -= tAllGold;
                     tData.SetHP(tData.HP);
                     if (tData.HP <= 0) {
@@ -94,7 +95,6 @@ public class GoldMineMgr {
                         tData.IsUping = false;
                         if (tData.Lv > 0) {
                             tData.HP = tData.MaxHP;
-                            tData.Lv --;
                         }   else {
                             tData.Lv = 0;
                             ChgTeam(tData, 0);

@@ -14,7 +14,9 @@ public class BuildTest
         const string Place = "Canvas/UI/BuildingUI";
         using Play tPlay = new Play();
         tPlay.LoadStage(1);
-        tPlay.TapOn(AnmMgr.Ins.Anm.First(a => a.TeamNo == 1 && a.AnmKind == GValue.AnmKind_Build));
+        // A box of infantry and the vehicle: Build hands the vehicle on.
+        AnmData tVehicle = AnmMgr.Ins.Anm.First(a => a.TeamNo == 1 && a.AnmKind == GValue.AnmKind_Build);
+        tPlay.Do("click Canvas/UI/WarUI/PanMap/BtnMode", "drag 300 360 660 280", "click Canvas/UI/WarUI/PanMap/BtnMode");
         tPlay.Do("click Canvas/UI/WarUI/PanForce/BtnBuild");
         Assert.True(Play.Shown("Canvas/UI/SelectBuildUI"));
         Assert.False(Play.Shown("Canvas/UI/SelectBuildUI/PanBuild/BtnBuild3"));
@@ -29,6 +31,7 @@ public class BuildTest
         // The site starts on the vehicle's own cell: OK is greyed, and pressing it does nothing.
         Image tOK = Engine.FindExisting(Place + "/BtnOK").GetComponent<Image>();
         BuildData tSite = Play.Building(1, GValue.BuildKind_RDCenter);
+        Assert.Equal(tVehicle.Obj.transform.localPosition, tSite.Obj.transform.localPosition);
         Assert.Equal(0.5f, tOK.color.r);
         tPlay.Do("click " + Place + "/BtnOK");
         Assert.True(Play.Shown(Place));
@@ -125,8 +128,9 @@ public class BuildTest
         int tIncome1 = GoldMgr.Ins.GetGold(1) - tGold;
         Assert.InRange(tIncome1, 150, 200);
 
+        // The cost is taken; the click's frame may bring one payout of 10.
         tPlay.Do("click " + Mine + "BtnOK");
-        Assert.Equal(tGold + tIncome1 - 1000, GoldMgr.Ins.GetGold(1));
+        Assert.InRange(tGold + tIncome1 - GoldMgr.Ins.GetGold(1), 990, 1000);
         Assert.Equal("Lv.1", Play.Text(Mine + "LblLv"));
         Assert.True(Play.Shown(Mine + "ImgUping"));
         // While the upgrade fills up, no further upgrade is offered.
@@ -142,5 +146,22 @@ public class BuildTest
         GoldMgr.Ins.DelGold(1, GoldMgr.Ins.GetGold(1) - 100);
         tPlay.Do("click " + Mine + "BtnOK");
         Assert.Equal(2, tMine.Lv);
+    }
+
+    [Fact]
+    public void RivalTakesAMineDownOneLevelAtATime()
+    {
+        using Play tPlay = new Play();
+        tPlay.LoadStage(11);
+        // A level 2 mine of the computer's, nearly drained, with one of the player's infantry beside it.
+        BuildData tMine = Play.Building(0, GValue.BuildKind_GoldMine);
+        tMine.TeamNo = 2;
+        tMine.Lv = 2;
+        tMine.HP = 20;
+        AnmMgr.Ins.AddAnm(1, GValue.AnmKind_Gun, Battle.Ins.GetGridPos(new Vector2(10, 8)).x, Battle.Ins.GetGridPos(new Vector2(10, 8)).y);
+        tPlay.Do("wait 2.5");
+        Assert.Equal(1, tMine.Lv);
+        Assert.Equal(2, tMine.TeamNo);
+        Assert.InRange(tMine.HP, 90, 100);
     }
 }
