@@ -215,8 +215,11 @@ public class WarUI {
 //	建物建築ボタン
 //--------------------------------
 	void OnBtnBuildClick() {
-		// Only the first selected unit is handed to the building screen.
-		BuildingUI.Ins.SetAnm( FAnmList[0].Anm );
+		// The first selected construction vehicle is handed to the building screen; the button
+		// shows only when one is selected.
+		int i = 0;
+		for ( ; FAnmList[i].Anm.AnmKind != GValue.AnmKind_Build; i++ );
+		BuildingUI.Ins.SetAnm( FAnmList[i].Anm );
 		SelectBuildUI.Ins.Show();
 		HideForce();
 	}
