@@ -10,13 +10,14 @@ public class GCom
         GameObject tObj = null;
 
         // The clone goes under the same parent and keeps its world position. The size is copied
-        // from the source's current rect, so stretched anchors give the same look.
+        // from the source's sizeDelta, taken against the same anchors, so stretched anchors give
+        // the same look.
         tObj = GameObject.Instantiate(aObj) as GameObject;
         tObj.transform.SetParent(aObj.transform.parent);
         tObj.transform.position = aObj.transform.position;
         RectTransform tRTrans = aObj.GetComponent<RectTransform>();
         RectTransform tRTrans2 = tObj.GetComponent<RectTransform>();
-        tRTrans2.sizeDelta = new Vector2(tRTrans.rect.width, tRTrans.rect.height);
+        tRTrans2.sizeDelta = tRTrans.sizeDelta;
         tRTrans2.localScale = new Vector3(1, 1, 1);
 
         return tObj;
