@@ -57,9 +57,8 @@ public class AnmMgr
         MoveTeam(tTime * 100);
 
         // Dead units are removed before targeting runs, so no unit below picks a target with zero
-        // HP. RemoveAnm shrinks FAnm while this loop walks it, so the unit after a removed one is
-        // skipped this frame and handled on the next.
-        for (int i = 0; i < FAnm.Count; i++) {
+        // HP. RemoveAnm shrinks FAnm, so this loop walks it from the end.
+        for (int i = FAnm.Count - 1; i >= 0; i--) {
             AnmData tAnm = FAnm[i];
             if (tAnm.HP <= 0) {
                 AnmDead(tAnm);

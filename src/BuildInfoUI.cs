@@ -94,5 +94,6 @@ public class BuildInfoUI
     private void SetBarRate(float aRate)
     {
         ImgBar.fillAmount = aRate;
+        LblBarNum.text = (int)(aRate * 100) + "%";
     }
 }

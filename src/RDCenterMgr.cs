@@ -133,10 +133,9 @@ public class RDCenterMgr {
 			BuildData aData = FRDBuildList[i];
 			if(aData == null || aData.IsDestry || !aData.IsRDing)
 			{
-				FRDBuildList.RemoveAt(i);
-				// Only one stale entry is removed per update, and the rest of the list waits for
-				// the next frame.
-				break;
+				// A stale entry is dropped and the rest of the list still gets this update's time.
+				FRDBuildList.RemoveAt(i--);
+				continue;
 			}
 			aData.RDRate += aOff;
 			if(aData.RDRate >= 1f)
