@@ -158,7 +158,8 @@ public class BuildTest
         tMine.TeamNo = 2;
         tMine.Lv = 2;
         tMine.HP = 20;
-        AnmMgr.Ins.AddAnm(1, GValue.AnmKind_Gun, Battle.Ins.GetGridPos(new Vector2(10, 8)).x, Battle.Ins.GetGridPos(new Vector2(10, 8)).y);
+        Vector2 tPos = Battle.Ins.GetGridPos(new Vector2(10, 8));
+        AnmMgr.Ins.AddAnm(1, GValue.AnmKind_Gun, tPos.x, tPos.y);
         tPlay.Do("wait 2.5");
         Assert.Equal(1, tMine.Lv);
         Assert.Equal(2, tMine.TeamNo);
