@@ -177,7 +177,7 @@ public class AIControl {
 			for (int j=0;j<FMyAnm.Count;j++) {
 				AnmData vStayData=FMyAnm[j];
 				int vKind=vStayData.WorkNo/100;
-				if (vStayData!=null && !vStayData.IsDestry) {
+				if (vStayData!=null && !vStayData.IsDestroy) {
 					if (vKind==3 || vKind==5) {
 						if (rand.Next(0,2)==0) {
 							AddAttAnm(vStayData);
@@ -460,7 +460,7 @@ public class AIControl {
 		List<BuildData> vList=BuildMgr.Ins.Build;
 		for (int i=0;i<vList.Count;i++) {
 			BuildData vData=vList[i];
-			if (vData==null || vData.IsDestry) continue;
+			if (vData==null || vData.IsDestroy) continue;
 			if (vData.BuildKind==GValue.BuildKind_GoldMine)	 {	//金採掘場
 				FGoldBuild.Add(vData);
 			}
@@ -498,7 +498,7 @@ public class AIControl {
 		FMyStayGoldNum=0;
 		for (int i=0;i<vList.Count;i++) {
 			AnmData vData=vList[i];
-			if (vData==null || vData.IsDestry) continue;
+			if (vData==null || vData.IsDestroy) continue;
 			if (vData.TeamNo==FMyTeamNo) {
 				FMyAnm.Add(vData);
 				if (vData.AnmKind==GValue.AnmKind_Build) FMyBuildAnmNum++;
@@ -530,7 +530,7 @@ public class AIControl {
 		// At most one dead entry is removed per frame, because the loop breaks after RemoveAt.
 		if (FAttAnmList.Count<=0) return;
 		for (int i=0;i<FAttAnmList.Count;i++) {
-			if (FAttAnmList[i]==null || FAttAnmList[i].IsDestry) {
+			if (FAttAnmList[i]==null || FAttAnmList[i].IsDestroy) {
 				FAttAnmList.RemoveAt(i);
 				break;
 			}

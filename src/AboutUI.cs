@@ -41,6 +41,6 @@ public class AboutUI
 	
 	private void OnBtnExitClick()//退出按钮
 	{
-		Main.Ins.State = GValue.MSTate_MainMenuUI;
+		Main.Ins.State = GValue.MState_MainMenuUI;
 	}
 }

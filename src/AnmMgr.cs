@@ -42,7 +42,7 @@ public class AnmMgr
     {
         for (int tNo = 0; tNo < FAnm.Count; tNo++) {
             UnitData tAnm = FAnm[tNo];
-            tAnm.IsDestry = true;
+            tAnm.IsDestroy = true;
             UnityEngine.Object.Destroy(tAnm.Obj);
         }
         FAnm.Clear();
@@ -96,7 +96,7 @@ public class AnmMgr
                 }
             }
             else 
-            if (tAnm.AttObj.IsDestry || tAnm.GetDistance(tAnm.AttObj) >= tAnm.AttackRange) {
+            if (tAnm.AttObj.IsDestroy || tAnm.GetDistance(tAnm.AttObj) >= tAnm.AttackRange) {
                 tAnm.AttObj = null;
             } else
             if (Mathf.Abs(Time.time - tAnm.AttTime) >= tAnm.MaxAttTime) {
@@ -189,9 +189,9 @@ public class AnmMgr
     {
         Battle.Ins.DelAnm(aData);
         ObjSortMgr.Ins.DelObj(aData.Obj);
-        // IsDestry is set before the object is destroyed so that units targeting or chasing this
+        // IsDestroy is set before the object is destroyed so that units targeting or chasing this
         // one drop it.
-        aData.IsDestry = true;
+        aData.IsDestroy = true;
         UnityEngine.Object.Destroy(aData.Obj);
         FAnm.Remove(aData);
         UpdateAnm();
@@ -274,7 +274,7 @@ public class AnmMgr
             AnmData tAnm = FAnm[i];
             if (tAnm.IsAttMove) {
                 // Stop a chase whose target is gone.
-                if (tAnm.AttMoveData == null || tAnm.AttMoveData.IsDestry || tAnm.AttMoveData.Obj == null ) {
+                if (tAnm.AttMoveData == null || tAnm.AttMoveData.IsDestroy || tAnm.AttMoveData.Obj == null ) {
                     tAnm.IsAttMove = false;
                     tAnm.AttMoveData = null;
                     tAnm.IsMove = false;

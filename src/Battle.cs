@@ -285,7 +285,7 @@ public class Battle
         WarUI.Ins.SetMode(0);
         WarUI.Ins.UpdateAnmNum();
 
-        Main.Ins.State = GValue.MSTate_Battle;
+        Main.Ins.State = GValue.MState_Battle;
 
         if (FStageNo == 1)
         {
@@ -777,7 +777,7 @@ public class Battle
     #endregion 障碍物
 
     #region 寻路
-    public List<Vector3> GetTaretPath(Vector3 aStartPos, Vector3 aTargetPos)
+    public List<Vector3> GetTargetPath(Vector3 aStartPos, Vector3 aTargetPos)
     {
         List<Vector3> tList = new List<Vector3>();
         return tList;

@@ -50,7 +50,7 @@ public class BattleMenuUI
 	/// </summary>
 	private void OnBtnExitClick()//退出按钮
 	{
-		Main.Ins.State = GValue.MSTate_StageUI;
+		Main.Ins.State = GValue.MState_StageUI;
 		AdBanner.Ins.ShowBanner();
 		AdInterstitial.Ins.ShowInterstitial();
 	}

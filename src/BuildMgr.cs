@@ -38,7 +38,7 @@ public class BuildMgr
     {
         for(int i=0; i<FBuild.Count; i++) {
             UnitData tData = FBuild[i];
-            tData.IsDestry = true;
+            tData.IsDestroy = true;
             Object.Destroy(tData.Obj);
         }
         FBuild.Clear();
@@ -223,14 +223,14 @@ public class BuildMgr
 
     /// <summary>
     /// The building is removed from the grid, the sort list and FBuild, then team counts and
-    /// win/loss are checked again. IsDestry is set so that holders such as turret targets drop the
+    /// win/loss are checked again. IsDestroy is set so that holders such as turret targets drop the
     /// building.
     /// </summary>
     public void RemoveBuild(BuildData aData)
     {
         Battle.Ins.DelBuild(aData);
         ObjSortMgr.Ins.DelObj(aData.Obj);
-        aData.IsDestry = true;
+        aData.IsDestroy = true;
         Object.Destroy(aData.Obj);
         FBuild.Remove(aData);
         UpdateBuild();
@@ -274,7 +274,7 @@ public class BuildMgr
             for (int i=0; i<FBuilding.Count; i++) {
                 BuildData tBData = FBuilding[i];
 
-                if(tBData == null || tBData.IsDestry) {
+                if(tBData == null || tBData.IsDestroy) {
                     FBuilding.RemoveAt(i);
                     break;
                 }
@@ -349,7 +349,7 @@ public class BuildMgr
             else {
                 // A target is dropped once destroyed or out of range, and a new one is found on
                 // the next frame.
-                if(tBData.AttObj.IsDestry || 
+                if(tBData.AttObj.IsDestroy || 
                     tBData.GetDistance(tBData.AttObj) >= tBData.AttackRange) {
                     tBData.AttObj = null;
                 }

@@ -70,10 +70,10 @@ public class GValue {
 	public static int Max_MapWidth = 40;
     public static int Max_MapHeight = 40;
 
-	public static int MSTate_MainMenuUI = 1;
-	public static int MSTate_StageUI = 2;
-	public static int MSTate_Battle = 3;
-	public static int MSTate_About = 4;
+	public static int MState_MainMenuUI = 1;
+	public static int MState_StageUI = 2;
+	public static int MState_Battle = 3;
+	public static int MState_About = 4;
 
 
 }

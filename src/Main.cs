@@ -25,7 +25,7 @@ public class Main : MonoBehaviour
 		{
 			// Battle panels are hidden before FState changes, since afterwards the previous state
 			// can no longer be told apart.
-			if (FState == GValue.MSTate_Battle)
+			if (FState == GValue.MState_Battle)
 			{
 				Battle.Ins.AllHide(true);
 				BattleMenuUI.Ins.Hide();
@@ -40,15 +40,15 @@ public class Main : MonoBehaviour
 			StageUI.Ins.Hide();
 			AboutUI.Ins.Hide();
 
-			if (FState == GValue.MSTate_MainMenuUI)
+			if (FState == GValue.MState_MainMenuUI)
 			{
 				MainMenuUI.Ins.SetIsShow(true);
 			}
-			else if (FState == GValue.MSTate_StageUI)
+			else if (FState == GValue.MState_StageUI)
 			{
 				StageUI.Ins.Show();
 			}
-			else if (FState == GValue.MSTate_About)
+			else if (FState == GValue.MState_About)
 			{
 				AboutUI.Ins.Show();
 			}
@@ -101,15 +101,15 @@ public class Main : MonoBehaviour
 		RoleData.Ins.Init();
 		RoleData.Ins.Read();
 
-		MainMenuUI.Ins.DoSetLangugage();
+		MainMenuUI.Ins.DoSetLanguage();
 
 		// Assigning through the property runs the show/hide logic of the setter.
-		State = GValue.MSTate_MainMenuUI;
+		State = GValue.MState_MainMenuUI;
 	}
 		
 	void Update () 
 	{
-		if(FState == GValue.MSTate_Battle)
+		if(FState == GValue.MState_Battle)
 		{
 			WarUI.Ins.Update();
 			Battle.Ins.Update();
@@ -126,7 +126,7 @@ public class Main : MonoBehaviour
 			AIControl.Ins.Update();
 			ObjSortMgr.Ins.Update();
 		}
-		else if(FState == GValue.MSTate_StageUI)
+		else if(FState == GValue.MState_StageUI)
 		{
 			StageUI.Ins.Update();
 		}
@@ -147,7 +147,7 @@ public class Main : MonoBehaviour
 			if(Input.GetKeyDown(KeyCode.Escape))
 			{
 				IsEscKey = true;
-				if(FState == GValue.MSTate_Battle)
+				if(FState == GValue.MState_Battle)
 				{
 					if(!BattleMenuUI.Ins.IsShow())
 					{
@@ -158,14 +158,14 @@ public class Main : MonoBehaviour
 						BattleMenuUI.Ins.Hide();
 					}
 				}
-				else if(FState == GValue.MSTate_StageUI)
+				else if(FState == GValue.MState_StageUI)
 				{
 					// Escape is ignored while the stage screen reports it is loading.
 					if(StageUI.Ins.IsLoad())
 					{
 						return;
 					}
-					State = GValue.MSTate_MainMenuUI;
+					State = GValue.MState_MainMenuUI;
 				}
 				else
 				{

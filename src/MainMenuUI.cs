@@ -144,7 +144,7 @@ public class MainMenuUI
     private void DoStart()
     {
         SetIsShow(false);
-        Main.Ins.State = GValue.MSTate_StageUI;
+        Main.Ins.State = GValue.MState_StageUI;
     }
 
     //選択ボタンをクリックした時の処理
@@ -162,7 +162,7 @@ public class MainMenuUI
                 SetBtnState(2);
             }else if (aSel == 3)
             {
-                Main.Ins.State = GValue.MSTate_About;
+                Main.Ins.State = GValue.MState_About;
             }
         }else if (FBtnState == 2)
         {
@@ -176,7 +176,7 @@ public class MainMenuUI
                 RoleData.Ins.Language = 1;
 
             }
-            DoSetLangugage();
+            DoSetLanguage();
 
             // Marking the save as made means the language menu is skipped the next time.
             RoleData.Ins.IsSave = true;
@@ -187,7 +187,7 @@ public class MainMenuUI
     }
 
     //メニュー選択に使う言語を設定
-    public void DoSetLangugage()
+    public void DoSetLanguage()
     {
         // All the fixed labels below are rewritten from GStr, so it must be switched to the new
         // language first.

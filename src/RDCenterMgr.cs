@@ -131,7 +131,7 @@ public class RDCenterMgr {
 		for(int i = 0; i < FRDBuildList.Count; i++)
 		{
 			BuildData aData = FRDBuildList[i];
-			if(aData == null || aData.IsDestry || !aData.IsRDing)
+			if(aData == null || aData.IsDestroy || !aData.IsRDing)
 			{
 				// A stale entry is dropped and the rest of the list still gets this update's time.
 				FRDBuildList.RemoveAt(i--);

@@ -6,7 +6,7 @@ public class UnitData : GridData
     {
     }
 
-    public bool IsDestry;
+    public bool IsDestroy;
     public UnitData AttObj;
     public int MaxHP = 100;
     public int HP = 100;

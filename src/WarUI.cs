@@ -27,7 +27,7 @@ public class WarUI {
 	int FAnmListNum;				// アニメリスト数
 	bool FIsAnmMove;				// アニメ移動中
 	Vector3 FMovePos;				// 移動位置
-	float FStarMoveTime;			// 移動開始時間
+	float FStartMoveTime;			// 移動開始時間
 	int FMode;						// 操作モード
 
 	Button BtnBuild;				// 建物ボタン
@@ -42,7 +42,7 @@ public class WarUI {
 	/// </summary>
 	Button[] BtnSel = new Button[5];		// 個別選択ボタン
 	RawImage[] ImgSel = new RawImage[5];	// 選択アイコン
-	Text[] TxtSeNum = new Text[5];		// 選択アイコン数
+	Text[] TxtSelNum = new Text[5];		// 選択アイコン数
 
 	List<int> SelKindList = new List<int>();	// 選択の種類
 	List<AnmData> FDAnmList = new List<AnmData>();
@@ -70,7 +70,7 @@ public class WarUI {
 		Btn = FPan.transform.Find("PanForce/BtnMove").GetComponent<Button>();
 		GCom.SetBtnOnClick( Btn, OnBtnMoveClick );
 		Btn = FPan.transform.Find("PanForce/BtnCencel").GetComponent<Button>();
-		GCom.SetBtnOnClick( Btn, OnBtnCencelClick );
+		GCom.SetBtnOnClick( Btn, OnBtnCancelClick );
 		Btn = FPan.transform.Find("PanForce/BtnStop").GetComponent<Button>();
 		GCom.SetBtnOnClick( Btn, OnBtnStopClick );
 		BtnMode = FPan.transform.Find("PanMap/BtnMode").GetComponent<Button>();
@@ -96,7 +96,7 @@ public class WarUI {
 			GameObject Ob = FPan.transform.Find("PanForce/PanSel/BtnSel" + (i+1)).gameObject;
 			BtnSel[i] = Ob.GetComponent<Button>();
 			ImgSel[i] = Ob.transform.Find("Image").GetComponent<RawImage>();
-			TxtSeNum[i] = Ob.transform.Find("Text").GetComponent<Text>();
+			TxtSelNum[i] = Ob.transform.Find("Text").GetComponent<Text>();
 		}
 
 		GCom.SetBtnOnClick( BtnSel[0], OnBtnSelClick0 );
@@ -191,7 +191,7 @@ public class WarUI {
 //--------------------------------
 //	キャンセルボタン
 //--------------------------------
-	void OnBtnCencelClick() {
+	void OnBtnCancelClick() {
 		IsAnmMove = false;
 		Battle.Ins.ClearSelect();
 		HideForce();
@@ -272,7 +272,7 @@ public class WarUI {
 				BtnSel[i].gameObject.SetActive(true);
 				ImgSel[i].gameObject.SetActive(true);
 				ImgSel[i].texture = ResManager.Ins.GetAnmImg( Sel + 1, 3 );
-				TxtSeNum[i].text = n.ToString();
+				TxtSelNum[i].text = n.ToString();
 				SelKindList.Add(Sel + 1);
 			}
 			else {
@@ -296,7 +296,7 @@ public class WarUI {
 		for (int i = 0; i < FAnmListNum; i++) {
 			// Units that are missing, destroyed or have lost their object are dropped; the rest
 			// are kept in FDAnmList.
-			if (FAnmList[i].Anm == null || FAnmList[i].Anm.IsDestry || FAnmList[i].Anm.Obj == null) {
+			if (FAnmList[i].Anm == null || FAnmList[i].Anm.IsDestroy || FAnmList[i].Anm.Obj == null) {
 				FAnmList[i].Anm = null;
 				IsDel = true;
 			} else {
@@ -478,8 +478,8 @@ public class WarUI {
 			}
 		}
 
-		// FStarMoveTime is not read in this class.
-		FStarMoveTime = Time.time;
+		// FStartMoveTime is not read in this class.
+		FStartMoveTime = Time.time;
 	}
 
 //--------------------------------

@@ -21,7 +21,7 @@ public class BattleTest
 
         for (int i = 0; i < 300 && tEnemy.Obj != null; i++) tPlay.Do("wait 0.1");
         Assert.True(tEnemy.Obj == null);
-        Assert.True(tEnemy.IsDestry);
+        Assert.True(tEnemy.IsDestroy);
         Assert.DoesNotContain(tEnemy, Battle.Ins.GetGrid.Cast<GridData>());
         Assert.True(Play.Shown("Canvas/Scene/Anm/Explode_Anm2(Clone)"));
         tPlay.Do("wait 0.6");
@@ -113,9 +113,9 @@ public class BattleTest
         Assert.False(Play.Shown(Menu));
         tPlay.Do("key Escape", "click " + Menu + "/BtnReturn");
         Assert.False(Play.Shown(Menu));
-        Assert.Equal(GValue.MSTate_Battle, Main.Ins.State);
+        Assert.Equal(GValue.MState_Battle, Main.Ins.State);
         tPlay.Do("key Escape", "click " + Menu + "/BtnExit");
-        Assert.Equal(GValue.MSTate_StageUI, Main.Ins.State);
+        Assert.Equal(GValue.MState_StageUI, Main.Ins.State);
         Assert.False(Play.Shown(Menu));
         Assert.False(Play.Shown("Canvas/UI/WarUI/PanMap/BtnMode"));
         Assert.True(Play.Shown(Play.Stage + "PanBtn/BtnSel1"));

@@ -56,7 +56,7 @@ public class Play : IDisposable
         Do("click " + Menu + "BtnSel1", "click " + Menu + "BtnSel1");
         if (aStageNo <= 10) Do("click " + Stage + "PanBtn/BtnSel" + aStageNo);
         else Main.Ins.SetStage(aStageNo);
-        for (int i = 0; i < 200 && Main.Ins.State != GValue.MSTate_Battle; i++) Do("wait 0.2");
+        for (int i = 0; i < 200 && Main.Ins.State != GValue.MState_Battle; i++) Do("wait 0.2");
     }
 
     /// <summary>A tap where the game looks for a unit (its position, 50 up) or a building (100 up).</summary>

@@ -11,7 +11,7 @@ public class StageTest
         using Play tPlay = new Play();
         tPlay.LoadStage(1);
         Assert.Contains("banner Banner hidden", tPlay.Out.ToString());
-        Assert.Equal(GValue.MSTate_Battle, Main.Ins.State);
+        Assert.Equal(GValue.MState_Battle, Main.Ins.State);
         Assert.Equal(1f, Engine.FindExisting(Play.Stage + "PanLoad/PanBar/ImgBar").GetComponent<Image>().fillAmount);
         Assert.False(Play.Shown("Canvas/MainUI/StageUI"));
 
