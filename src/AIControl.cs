@@ -98,34 +98,34 @@ public class AIControl {
 				// slots 3 to 4; once both exist, further research only happens above 10000 gold.
 				if (GoldMgr.Ins.GetGold(FMyTeamNo)>1200 && rand.Next(0,3)==0) {//最初は技術生産
 					int vType=rand.Next(0,5)+1;
-					bool ib1=false;
-					bool ib2=false;
-					int sr4=-1;
-					int sr5=-1;
+					bool vIsAnmRD=false;
+					bool vIsBuildRD=false;
+					int vAnmRDType=-1;
+					int vAnmRDLv=-1;
 					for (int i1=3;i1<=5;i1++) {
 						if (RDCenterMgr.Ins.GetRDLv(FMyTeamNo,1,i1)>0) {
-							if (sr5==-1 || sr5>=2) {
-								sr5=RDCenterMgr.Ins.GetRDLv(FMyTeamNo,1,i1);
-								sr4=i1-2;
+							if (vAnmRDLv==-1 || vAnmRDLv>=2) {
+								vAnmRDLv=RDCenterMgr.Ins.GetRDLv(FMyTeamNo,1,i1);
+								vAnmRDType=i1-2;
 							}
-							ib1=true;
+							vIsAnmRD=true;
 						}
 					}
 					for (int i2=3;i2<=4;i2++) {
 						if (RDCenterMgr.Ins.GetRDLv(FMyTeamNo,2,i2)>0) {
-							ib2=true;break;
+							vIsBuildRD=true;break;
 						}
 					}
-					if (ib1==false)
+					if (vIsAnmRD==false)
 						vType=rand.Next(0,3)+1;
-					else if (ib2==false)
+					else if (vIsBuildRD==false)
 						vType=rand.Next(0,2)+4;
 					else if (GoldMgr.Ins.GetGold(FMyTeamNo)<10000)
 						continue;
 					// While the chosen kind-1 research is still at level 1 or lower, it is raised
 					// first before anything else.
-					if (sr4!=-1 && sr5<=1)
-						vType=sr4;
+					if (vAnmRDType!=-1 && vAnmRDLv<=1)
+						vType=vAnmRDType;
 					int vRDKind=GValue.RDKind[vType];
 					int vRDKindIdx=GValue.RDKindIdx[vType];
 					int vLv=RDCenterMgr.Ins.GetRDLv(FMyTeamNo,vRDKind,vRDKindIdx);
@@ -280,10 +280,10 @@ public class AIControl {
 					else if (vGold>=1000 && FMyRDBuildNum==0) {	//研究所がない時
 						Vector3 vPos=GetObjRandPos(vAData.Obj,1000);
 						if (Battle.Ins.IsCanAddGridBuild(vPos,GValue.BuildKind_RDCenter)) {
-							Vector2 v0=Battle.Ins.GetPosGridXY(vAData.Obj.transform.localPosition);
-							Vector2 v1=Battle.Ins.GetPosGridXY(vPos);
+							Vector2 vGridXY=Battle.Ins.GetPosGridXY(vAData.Obj.transform.localPosition);
+							Vector2 vTarGridXY=Battle.Ins.GetPosGridXY(vPos);
 							RResStarData vRData=new RResStarData();
-							AStarPath.Ins.GetAToBPath((int)v0.x,(int)v0.y,(int)v1.x,(int)v1.y,vRData);
+							AStarPath.Ins.GetAToBPath((int)vGridXY.x,(int)vGridXY.y,(int)vTarGridXY.x,(int)vTarGridXY.y,vRData);
 							// The lab is placed, and paid for, only when the path cost from the
 							// builder is under 20.
 							if (vRData.PathVal<20 && ChkDelGold(GValue.BuildCost[GValue.BuildKind_RDCenter])) {	//出口に近づまないと
@@ -368,21 +368,21 @@ public class AIControl {
 	
 	//攻撃相手
 	private GridData GetAttTarget(GridData aData) {
-		GridData RRtn=null;
+		GridData vRtn=null;
 		if (FEnemyBuild.Count>0) {
 			float vNum=0;
 			for (int i=0;i<FEnemyBuild.Count;i++) {
 				float vLen=aData.GetDistance(FEnemyBuild[i]);
-				if (RRtn==null || vLen<vNum) {
+				if (vRtn==null || vLen<vNum) {
 					if (rand.Next(0,3)==0) {
-						RRtn=FEnemyBuild[i];
+						vRtn=FEnemyBuild[i];
 						vNum=vLen;
 					}
 				}
 			}
 		}
 		//uUnit
-		if (RRtn==null && FEnemyAnm.Count>0) {
+		if (vRtn==null && FEnemyAnm.Count>0) {
 			float vNum=0;
 			AnmData vData=null;
 			for (int i=0;i<FEnemyAnm.Count;i++) {
@@ -397,9 +397,9 @@ public class AIControl {
 					}
 				}
 			}
-			RRtn=vData;
+			vRtn=vData;
 		}
-		return RRtn;
+		return vRtn;
 	}
 	
 	//基地の近くに

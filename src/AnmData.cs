@@ -55,33 +55,33 @@ public class AnmData : UnitData{	//ユニットデータ
 		Vector2 vGridXY=Battle.Ins.GetPosGridXY(vData.Obj.transform.localPosition);
 		Vector2 vTarGridXY=Battle.Ins.GetPosGridXY(aPos);
 		List<Vector2> vList=AStarPath.Ins.GetAToBPath((int)vGridXY.x,(int)vGridXY.y,(int)vTarGridXY.x,(int)vTarGridXY.y);
-		int vNumX=0;
-		int vNumY=0;
+		int vOldStepX=0;
+		int vOldStepY=0;
 		Vector2 vOldVec=vGridXY;
 		// The path list is taken to run from target to start; the last element is the current cell
 		// and is skipped.
 		for (int i=vList.Count-2;i>=0;i--) {
 			Vector2 vVec=vList[i];
-			Vector3 kVec=(Vector3)Battle.Ins.GetGridPos(vList[i]);
+			Vector3 vPos=(Vector3)Battle.Ins.GetGridPos(vList[i]);
 			// Waypoints sit 10 units below the grid cell position.
-			kVec.y-=10;
+			vPos.y-=10;
 			if (i==0) {
 				// The final cell is replaced by the exact target position so the unit stops on it
 				// rather than at the cell centre.
 				if (vList[i].x==vTarGridXY.x && vList[i].y==vTarGridXY.y) { //終了地点
-					kVec=aPos;
+					vPos=aPos;
 				}
 			}
-			vData.MovePathList.Add(kVec);
-			int kNumX=(int)(vVec.x-vOldVec.x);
-			int kNumY=(int)(vVec.y-vOldVec.y);
-			if (vNumX==kNumX && vNumY==kNumY) {
+			vData.MovePathList.Add(vPos);
+			int vStepX=(int)(vVec.x-vOldVec.x);
+			int vStepY=(int)(vVec.y-vOldVec.y);
+			if (vOldStepX==vStepX && vOldStepY==vStepY) {
 				// When the direction is unchanged, the previous waypoint is dropped so only turns
 				// remain.
 				if (vData.MovePathList.Count>=2) vData.MovePathList.RemoveAt(vData.MovePathList.Count-2);
 			}
-			vNumX=kNumX;
-			vNumY=kNumY;
+			vOldStepX=vStepX;
+			vOldStepY=vStepY;
 			vOldVec=vVec;
 		}
 		// An empty path still gets the target as a single waypoint.

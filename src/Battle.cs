@@ -298,17 +298,17 @@ public class Battle
     //UI坐标和世界坐标转换
     public static Vector2 WorldToUI(RectTransform r, Vector3 pos)
     {
-        Vector2 tempVector = Camera.main.WorldToViewportPoint(pos);
-        Vector2 tempVector2 = new Vector2
+        Vector2 tViewPos = Camera.main.WorldToViewportPoint(pos);
+        Vector2 tUIPos = new Vector2
         {
-            x = (tempVector.x - r.pivot.x) * 2f,
-            y = (tempVector.y - r.pivot.y) * 2f
+            x = (tViewPos.x - r.pivot.x) * 2f,
+            y = (tViewPos.y - r.pivot.y) * 2f
         };
         float halfW = r.rect.width / 2f;
         float halfH = r.rect.height / 2f;
-        tempVector2.x *= halfW;
-        tempVector2.y *= halfH;
-        return tempVector2;
+        tUIPos.x *= halfW;
+        tUIPos.y *= halfH;
+        return tUIPos;
     }
 
     /// <summary>
@@ -319,12 +319,12 @@ public class Battle
         float halfW = r.rect.width / 2;
         float halfH = r.rect.height / 2;
 
-        Vector3 pos0 = new Vector3();
-        pos0.x = (uiPos.x / halfW + 1) / 2;
-        pos0.y = (uiPos.y / halfH + 1) / 2;
-        pos0.z = uiPos.z;
+        Vector3 tViewPos = new Vector3();
+        tViewPos.x = (uiPos.x / halfW + 1) / 2;
+        tViewPos.y = (uiPos.y / halfH + 1) / 2;
+        tViewPos.z = uiPos.z;
 
-        Vector3 v3_ = Camera.main.ViewportToWorldPoint(pos0);
+        Vector3 v3_ = Camera.main.ViewportToWorldPoint(tViewPos);
         return v3_;
     }
 
@@ -849,33 +849,33 @@ public class Battle
     public UnitData GetAttUnit(UnitData aAnm, float aRange)
     {
         UnitData tDest = null;
-        List<AnmData> arr = AnmMgr.Ins.Anm;
+        List<AnmData> tAnmList = AnmMgr.Ins.Anm;
         float tMinRange = aRange;
-        for (int i = 0; i < arr.Count; i++)
+        for (int i = 0; i < tAnmList.Count; i++)
         {
-            AnmData oData = arr[i];
-            if (oData.TeamNo == aAnm.TeamNo) continue;
-            float tRange = aAnm.GetDistance(oData);
+            AnmData tData = tAnmList[i];
+            if (tData.TeamNo == aAnm.TeamNo) continue;
+            float tRange = aAnm.GetDistance(tData);
             if (tRange < tMinRange && rand.Next(0, 3) == 0)
             {
-                tDest = oData;
+                tDest = tData;
                 tMinRange = tRange;
             }
 
         }
-        List<BuildData> bri = BuildMgr.Ins.Build;
+        List<BuildData> tBuildList = BuildMgr.Ins.Build;
         if (tDest == null)
         {
-            for (int i = 0; i < bri.Count; i++)
+            for (int i = 0; i < tBuildList.Count; i++)
             {
-                BuildData oData = bri[i];
-                if (oData.BuildKind == GValue.BuildKind_GoldMine) continue;
-                if (oData.TeamNo == aAnm.TeamNo) continue;
-                if (oData.IsSeling) continue;
-                float tRange = aAnm.GetDistance(oData);
+                BuildData tData = tBuildList[i];
+                if (tData.BuildKind == GValue.BuildKind_GoldMine) continue;
+                if (tData.TeamNo == aAnm.TeamNo) continue;
+                if (tData.IsSeling) continue;
+                float tRange = aAnm.GetDistance(tData);
                 if (tRange < tMinRange && rand.Next(0, 3) == 0)
                 {
-                    tDest = oData;
+                    tDest = tData;
                     tMinRange = tRange;
                 }
             }

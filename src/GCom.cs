@@ -37,9 +37,9 @@ public class GCom
         return Resources.Load<GameObject> ("Sprite/" + spriteName).GetComponent<SpriteRenderer>().sprite;
     }
 
-	public static string LoadResTxt(string spriteName)
+	public static string LoadResTxt(string aName)
 	{
-		var tData = Resources.Load ("Txt/" + spriteName);
+		var tData = Resources.Load ("Txt/" + aName);
 		return tData.ToString();
 	}
 

@@ -9,24 +9,24 @@ public class RFightData {
 	public int Defence = 0;//防禦力
 
 	/// <summary>
-	/// The AttProp parameter hides the field of the same name. Damage is at least 1 and Hp stops at
-	/// 0. Example: Attack 10 and Defence 4 on an advantaged hit gives 20 - 2 = 18.
+	/// Damage is at least 1 and Hp stops at 0. Example: Attack 10 and Defence 4 on an advantaged hit
+	/// gives 20 - 2 = 18.
 	/// </summary>
-	public int BeAttack(int AttProp, RFightData aAttFight) {
-		int tDisFilter = aAttFight.Attack;
+	public int BeAttack(int aAttProp, RFightData aAttFight) {
+		int tDamage = aAttFight.Attack;
 		int tDefence = Defence;
-		if (IsPropHit(AttProp, Prop)) {
-			tDisFilter = tDisFilter*2;
+		if (IsPropHit(aAttProp, Prop)) {
+			tDamage = tDamage*2;
 			tDefence = tDefence/2;
 		}
-		if (IsPropHit(Prop, AttProp)) {
-				tDisFilter = tDisFilter/2;
+		if (IsPropHit(Prop, aAttProp)) {
+				tDamage = tDamage/2;
       }
-		tDisFilter -= tDefence;
-		if (tDisFilter <= 0) tDisFilter =1;
-		Hp = Hp - tDisFilter;
+		tDamage -= tDefence;
+		if (tDamage <= 0) tDamage =1;
+		Hp = Hp - tDamage;
 		if (Hp <= 0)  Hp=0; 
-		return tDisFilter;
+		return tDamage;
 	}
 
 	public static bool IsPropHit(int aProp, int bProp) {
