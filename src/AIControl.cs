@@ -504,7 +504,6 @@ public class AIControl {
 				if (vData.AnmKind==GValue.AnmKind_Build) FMyBuildAnmNum++;
 				else FMyAttAnmNum++;
 				int vKind=vData.WorkNo/100;
-				int vNo=vData.WorkNo%100;
 				if (vKind==3) FMyStayNum++;//攻撃配置待ちﾕﾆｯﾄｶｳﾝﾄ
 				if (vKind==5) FMyStayGoldNum++;//収穫貯まりﾕﾆｯﾄｶｳﾝﾄ
 			}

@@ -47,12 +47,11 @@ public class AnmData : UnitData{	//ユニットデータ
 	/// with repeated straight steps merged.
 	/// </summary>
 	public void SetMove(Vector3 aPos) {		//経路をたどりながらﾀｰｹﾞｯﾄまで移動
-		AnmData vData=this;
-		if (vData.Obj==null) return;
-		vData.MoveTarget=aPos;
-		vData.IsMove=true;
-		vData.MovePathList.Clear();
-		Vector2 vGridXY=Battle.Ins.GetPosGridXY(vData.Obj.transform.localPosition);
+		if (Obj==null) return;
+		MoveTarget=aPos;
+		IsMove=true;
+		MovePathList.Clear();
+		Vector2 vGridXY=Battle.Ins.GetPosGridXY(Obj.transform.localPosition);
 		Vector2 vTarGridXY=Battle.Ins.GetPosGridXY(aPos);
 		List<Vector2> vList=AStarPath.Ins.GetAToBPath((int)vGridXY.x,(int)vGridXY.y,(int)vTarGridXY.x,(int)vTarGridXY.y);
 		int vOldStepX=0;
@@ -62,7 +61,7 @@ public class AnmData : UnitData{	//ユニットデータ
 		// and is skipped.
 		for (int i=vList.Count-2;i>=0;i--) {
 			Vector2 vVec=vList[i];
-			Vector3 vPos=(Vector3)Battle.Ins.GetGridPos(vList[i]);
+			Vector3 vPos=Battle.Ins.GetGridPos(vList[i]);
 			// Waypoints sit 10 units below the grid cell position.
 			vPos.y-=10;
 			if (i==0) {
@@ -72,21 +71,21 @@ public class AnmData : UnitData{	//ユニットデータ
 					vPos=aPos;
 				}
 			}
-			vData.MovePathList.Add(vPos);
+			MovePathList.Add(vPos);
 			int vStepX=(int)(vVec.x-vOldVec.x);
 			int vStepY=(int)(vVec.y-vOldVec.y);
 			if (vOldStepX==vStepX && vOldStepY==vStepY) {
 				// When the direction is unchanged, the previous waypoint is dropped so only turns
 				// remain.
-				if (vData.MovePathList.Count>=2) vData.MovePathList.RemoveAt(vData.MovePathList.Count-2);
+				if (MovePathList.Count>=2) MovePathList.RemoveAt(MovePathList.Count-2);
 			}
 			vOldStepX=vStepX;
 			vOldStepY=vStepY;
 			vOldVec=vVec;
 		}
 		// An empty path still gets the target as a single waypoint.
-		if (vData.MovePathList.Count==0) {
-			vData.MovePathList.Add(aPos);
+		if (MovePathList.Count==0) {
+			MovePathList.Add(aPos);
 		}
 	}
 	

@@ -272,7 +272,7 @@ public class Battle
             Vector2 tGridPos = GetGridPos(tStData.Pos);
             // The scene moves opposite to the object's position so that object ends up at the view
             // centre.
-            Vector3 tPos = new Vector2(0, 0) + (tGridPos * -1f);
+            Vector3 tPos = tGridPos * -1f;
             SceneMgr.Ins.MoveSceneTo(tPos);
         }
 
@@ -324,8 +324,7 @@ public class Battle
         tViewPos.y = (uiPos.y / halfH + 1) / 2;
         tViewPos.z = uiPos.z;
 
-        Vector3 v3_ = Camera.main.ViewportToWorldPoint(tViewPos);
-        return v3_;
+        return Camera.main.ViewportToWorldPoint(tViewPos);
     }
 
     /// <summary>
@@ -357,7 +356,6 @@ public class Battle
         Vector3 tmPos = Input.mousePosition;       //屏幕坐标
 
         Ray tRayL = Camera.main.ScreenPointToRay(tmPos);
-        Ray tRayR = Camera.main.ScreenPointToRay(new Vector3(Screen.width, Screen.height, 0));
         return tRayL.origin.y > MaxPointMoveY;
     }
 
@@ -385,8 +383,6 @@ public class Battle
                     if (!FIsMouseDown)
                     {
                         Vector3 tmPos2 = GetPointToScenePos(tmPos);
-                        Vector3 tChgPos = GetPosGridXY(tmPos2);
-                        Vector3 dtPos = GetGridPos(tChgPos);      //点击的目标位置
 
                         if (!WarUI.Ins.GetIsAnmMove())
                         {

@@ -87,7 +87,7 @@ public class BuildInfoUI
     {
         FBuild = aData;
         // BuildKind indexes GStr.BuildStr, so it must lie within that array.
-        LblInfo.text = string.Format(GStr.BuildInfoStr, GStr.BuildStr[aData.BuildKind]); ;
+        LblInfo.text = string.Format(GStr.BuildInfoStr, GStr.BuildStr[aData.BuildKind]);
     }
 
     //バーの表示率を設定

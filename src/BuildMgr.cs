@@ -83,7 +83,7 @@ public class BuildMgr
         // anchor.
         tGridXY.x = (int)tGridXY.x;
         tGridXY.y = (int)tGridXY.y;
-        tPos = (Vector3)Battle.Ins.GetGridPos(tGridXY);
+        tPos = Battle.Ins.GetGridPos(tGridXY);
 
         return tPos;
     }
@@ -105,7 +105,7 @@ public class BuildMgr
         tData.Kind = GValue.GridMode_Build;
         tData.TeamNo = aTeamNo;
         tData.Obj = GetResBuild(aTeamNo, aNo);
-        tData.BuildKind = (int)aNo;
+        tData.BuildKind = aNo;
 
         tData.Obj.transform.parent = FPan.transform;
         tData.Obj.transform.localPosition = tPos;
@@ -180,7 +180,7 @@ public class BuildMgr
         tData.Kind = GValue.GridMode_Build;
         tData.TeamNo = aTeamNo;
         tData.Obj = GetResBuild(aTeamNo, aNo);
-        tData.BuildKind = (int)aNo;
+        tData.BuildKind = aNo;
         tData.IsSeling = true;
 
         tData.Obj.transform.parent = FPan.transform;
@@ -398,7 +398,7 @@ public class BuildMgr
             Vector2 tPos2 = tXY;
             tPos2.x += i - 1;
             tPos2.y++;
-            Vector3 tPos3 = (Vector3)Battle.Ins.GetGridPos(tPos2);
+            Vector3 tPos3 = Battle.Ins.GetGridPos(tPos2);
             tPos3.y -= 10;
 
             if(AnmMgr.Ins.AddAnm(aData.TeamNo, aNo, tPos3.x, tPos3.y) != null) {
@@ -409,7 +409,7 @@ public class BuildMgr
             Vector2 tPos2 = tXY;
             tPos2.x += 1;
             tPos2.y -= i;
-            Vector3 tPos3 = (Vector3)Battle.Ins.GetGridPos(tPos2);
+            Vector3 tPos3 = Battle.Ins.GetGridPos(tPos2);
             tPos3.y -= 10;
 
             if(AnmMgr.Ins.AddAnm(aData.TeamNo, aNo, tPos3.x, tPos3.y) != null) {

@@ -7,12 +7,10 @@ public class GCom
 {
     public static GameObject CloneUI(GameObject aObj)
     {
-        GameObject tObj = null;
-
         // The clone goes under the same parent and keeps its world position. The size is copied
         // from the source's sizeDelta, taken against the same anchors, so stretched anchors give
         // the same look.
-        tObj = GameObject.Instantiate(aObj) as GameObject;
+        GameObject tObj = GameObject.Instantiate(aObj);
         tObj.transform.SetParent(aObj.transform.parent);
         tObj.transform.position = aObj.transform.position;
         RectTransform tRTrans = aObj.GetComponent<RectTransform>();
@@ -80,8 +78,7 @@ public class GCom
 
     public static Button SetBtnOnClick(GameObject Pan, string aBtnName, UnityAction action)
     {
-        Button tBtn = null;
-        tBtn = Pan.transform.Find(aBtnName).GetComponent<Button>();
+        Button tBtn = Pan.transform.Find(aBtnName).GetComponent<Button>();
         SetBtnOnClick(tBtn, action);
         return tBtn;
     }

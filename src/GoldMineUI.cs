@@ -79,12 +79,11 @@ public class GoldMineUI
             ImgFlag.gameObject.SetActive(false);
         }
 
-        SetBarRate((float)FBuild.HP / (float)FBuild.MaxHP);
+        SetBarRate((float)FBuild.HP / FBuild.MaxHP);
         // Upgrading is offered only for my own mine, at level 1 up to Max_BuildLv-1, and only at
         // full HP.
-        BtnOK.gameObject.SetActive((FBuild.TeamNo != GValue.Team_My || FBuild.Lv <= 0
-            || FBuild.Lv >= GValue.Max_BuildLv || FBuild.HP < FBuild.MaxHP)
-            ? false : true);
+        BtnOK.gameObject.SetActive(!(FBuild.TeamNo != GValue.Team_My || FBuild.Lv <= 0
+            || FBuild.Lv >= GValue.Max_BuildLv || FBuild.HP < FBuild.MaxHP));
         // The cost label changes only for levels that index GoldMineUpCost; otherwise it keeps its
         // last text.
         if (FBuild.Lv > 0 && FBuild.Lv < GValue.Max_BuildLv)

@@ -46,7 +46,7 @@ public class MainMenuUI
         //表示物の設定
         FPan = GameObject.Find("Canvas/MainUI/MainMenuUI");
 
-        Transform tTrans = (Transform)FPan.transform;
+        Transform tTrans = FPan.transform;
         BtnSel[0] = tTrans.Find("BtnSel1").GetComponent<Button>();
         LblSel[0] = BtnSel[0].transform.Find("LblSel").GetComponent<Text>();
 
@@ -113,8 +113,7 @@ public class MainMenuUI
         {
             LblSel[i].text = tBtnStr[i];
         }
-        int tNum = tBtnStr.Length;
-        SetBtnNum(tNum);
+        SetBtnNum(tBtnStr.Length);
         FBtnState = aSel;
     }
     //ボタンの表示数を設定

@@ -115,7 +115,7 @@ public class RDCenterUI
             SetBarRate(FBuild.RDRate);
             for (int i = 1; i < ImgMark.Length; i++)
             {
-                ImgMark[i].gameObject.SetActive(i == FBuild.RDBtnIdx ? false : true);
+                ImgMark[i].gameObject.SetActive(i != FBuild.RDBtnIdx);
             }
             BtnCancel.gameObject.SetActive(true);
         }
@@ -129,8 +129,6 @@ public class RDCenterUI
             BtnCancel.gameObject.SetActive(false);
         }
 
-        // tRD is read but not used below.
-        RRDCenterData tRD = RDCenterMgr.Ins.RDCenter[FBuild.TeamNo];
         for (int i = 1; i < TxtState.Length; i++)
         {
             // Levels are always read for my team, whatever team owns the building shown.

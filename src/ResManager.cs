@@ -47,8 +47,7 @@ public class ResManager {
             FImgFlag[i] = ((Texture)tMultObject.Obj[i]);
         }
 
-        // Same instance as this, since Init runs on the singleton.
-        FBloodObj = Ins.LoadObj("BloodObj");
+        FBloodObj = LoadObj("BloodObj");
 
         // Unit slots start at 1, so slot 0 stays null. Building slots below start at 0. A missing
         // asset leaves its whole row of textures null.
@@ -103,7 +102,7 @@ public class ResManager {
         ClearSceneObj();
 		// If SceneObj{aNo} is missing, Load returns null and the Instantiate below throws.
 		FResSceneObj = Resources.Load("SceneObj/SceneObj" + aNo);
-        FInsSceneObj = (UnityEngine.GameObject)UnityEngine.Object.Instantiate((FResSceneObj as GameObject));
+        FInsSceneObj = UnityEngine.Object.Instantiate(FResSceneObj as GameObject);
         FInsSceneObj.name = FResSceneObj.name;
         return FInsSceneObj;
 	}
