@@ -81,7 +81,7 @@ public class AIControl {
 				// A base only queues a new unit once its queue is empty, so one base never holds
 				// more than one pending order from here.
 				if (vIsProduce && vData.ProduceList.Count<=0) {
-					vKind=1;
+					vKind=GValue.AnmKind_Gun;
 					if (FMyAttAnmNum==0) vKind=GetProduceAttNo();
 					else if (FMyBuildAnmNum==0) vKind=GValue.AnmKind_Build;
 					else if (FMyBuildAnmNum<2) {

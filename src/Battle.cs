@@ -109,8 +109,8 @@ public class Battle
         int[] tAnm = AnmMgr.Ins.AnmTeamNum;
         int[] tBuild = BuildMgr.Ins.BuildTeamNum;
 
-        int tMyNum = tAnm[1] + tBuild[1];
-        int tComputerNum = tAnm[2] + tBuild[2];
+        int tMyNum = tAnm[GValue.Team_My] + tBuild[GValue.Team_My];
+        int tComputerNum = tAnm[GValue.Team_Enemy] + tBuild[GValue.Team_Enemy];
 
         if (tMyNum == 0)
         {
@@ -282,7 +282,7 @@ public class Battle
         SetWarState(GValue.WarState_None);
 
         WarUI.Ins.ShowBtnMode();
-        WarUI.Ins.SetMode(0);
+        WarUI.Ins.SetMode(GValue.CMode_Map);
         WarUI.Ins.UpdateAnmNum();
 
         Main.Ins.State = GValue.MState_Battle;

@@ -43,7 +43,7 @@ public class GoldMineMgr {
         List<AnmData> tAnmList = AnmMgr.Ins.GetAnmList();
 
         // Team 2 gets this base trickle every payout whether or not it holds a mine.
-        GoldMgr.Ins.AddGold(2, tAllGold);
+        GoldMgr.Ins.AddGold(GValue.Team_Enemy, tAllGold);
 
         for (int i= 0; i < FGoldMineList.Count; i++) {
             BuildData tData = FGoldMineList[i];

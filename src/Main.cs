@@ -72,7 +72,7 @@ public class Main : MonoBehaviour
 		} 
 		Camera cam = GetComponent<Camera>(); 
 		// fieldOfView scales by height/640, so 1920 triples it and a 3:2 or wider screen keeps it.
-		float mult = height/640f; 
+		float mult = (float)height/ManualHeight; 
 		cam.fieldOfView *= mult;
 
 		ResManager.Ins.Init();

@@ -146,7 +146,7 @@ public class RDCenterUI
                 TxtState[i].text = "MAX";
             }
             // RDCost has columns for levels 0 to 2; from level 3 up no cost is shown.
-            if (tLv < 3)
+            if (tLv < GValue.Max_RDLv)
             {
                 LblCost[i].text = GValue.RDCost[i, tLv].ToString();
             }

@@ -21,7 +21,7 @@ public class SceneMgr {
 	/// <summary>
 	/// Isometric tile step: one grid step moves 50 px across and 25 px down.
 	/// </summary>
-	private Vector2 GridSize = new Vector2(50f, 25f);
+	private Vector2 GridSize = new Vector2(GValue.Grid_Width, GValue.Grid_Height);
 
 	private GameObject PanRes;
 	private Object[] ResLand = new Object[100];
@@ -60,7 +60,7 @@ public class SceneMgr {
 		Vector2 aSize = aTrans.sizeDelta;
 
 		// Point filtering keeps tile pixels sharp when the background is scaled.
-		Texture2D aTex = new Texture2D(4000, 2000, TextureFormat.ARGB32, false);
+		Texture2D aTex = new Texture2D(GValue.Map_W, GValue.Map_H, TextureFormat.ARGB32, false);
 		FBGSize = aSize;
 		aTex.filterMode = FilterMode.Point;
 		ImgBG.texture = aTex;
