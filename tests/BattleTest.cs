@@ -3,7 +3,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-/// <summary>Combat, the computer opponent, the end of a battle, the battle menu and ads (J14-J17, J19).</summary>
+/// <summary>Combat, the computer opponent, the end of a battle, the battle menu and ads.</summary>
 public class BattleTest
 {
     private const string End = "Canvas/UI/BattleEndUI";

@@ -3,7 +3,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-/// <summary>Construction, research and gold mines (J11-J13).</summary>
+/// <summary>Construction, research and gold mines.</summary>
 public class BuildTest
 {
     private const string Gold = "Canvas/UI/WarUI/PanMain/LblGold";

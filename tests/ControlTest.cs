@@ -3,7 +3,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-/// <summary>Battle controls on stage 1 (J6-J10).</summary>
+/// <summary>Battle controls on stage 1.</summary>
 public class ControlTest
 {
     private const string Force = "Canvas/UI/WarUI/PanForce";

@@ -3,7 +3,7 @@ using System.IO;
 using UnityEngine;
 using Xunit;
 
-/// <summary>Keys, saving, resource and UI helpers, and the elemental damage rule (J20-J23).</summary>
+/// <summary>Keys, saving, resource and UI helpers, and the elemental damage rule.</summary>
 public class PartsTest
 {
     /// <summary>Notes, each frame after KeyManager's own Update, what it reports.</summary>
