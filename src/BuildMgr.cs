@@ -134,8 +134,8 @@ public class BuildMgr
             aData.ResBuildNo = (aData.TeamNo-1) * 10;
         }
         aData.ResBuildNo += aData.BuildKind;
-        SetAnmAttr(aData);
-        // SetAnmAttr must run before this line so that MaxHP is already set for the team's
+        SetBuildAttr(aData);
+        // SetBuildAttr must run before this line so that MaxHP is already set for the team's
         // research level.
         aData.HP = aData.MaxHP;
         if(aData.BuildKind == GValue.BuildKind_GoldMine) {
@@ -424,7 +424,7 @@ public class BuildMgr
     /// Research level comes from the research centre and is at least 1. Turret stats grow linearly
     /// with it: at level 2 a Turret gets 2000 HP and 30 attack.
     /// </summary>
-    public  void SetAnmAttr(BuildData aBuild)
+    public  void SetBuildAttr(BuildData aBuild)
     {
         int tLv = RDCenterMgr.Ins.GetRDLv(aBuild.TeamNo, 2, aBuild.BuildKind);
         if(tLv <= 0) {

@@ -185,7 +185,7 @@ public class RDCenterMgr {
 					if(aBuild.TeamNo == tData.TeamNo && aBuild.BuildKind == tData.RDIdx && !tData.IsSeling)
 					{
 						int aOldMaxHP = aBuild.MaxHP;
-						BuildMgr.Ins.SetAnmAttr(aBuild);
+						BuildMgr.Ins.SetBuildAttr(aBuild);
 						aBuild.SetHP(aBuild.HP + aBuild.MaxHP - aOldMaxHP);
 					}
 				}
